@@ -137,3 +137,97 @@ bareModel.SetFloat("_Power", 1f);
 bareModel.Clear();
 Frames(5);
 Console.WriteLine("Models with no renderer: every call returned quietly");
+
+// A character as a scene would load it: inactive while its Animation and MotionBlend are set up.
+GameObject character = new GameObject("character");
+character.SetActive(false);
+Animation animation = character.AddComponent<Animation>();
+string[] actions = { "idle", "run", "attack" };
+for (int i = 0; i < actions.Length; i++)
+{
+    AnimationClip clip = new AnimationClip();
+    clip.SetCurve("", typeof(Transform), "localPosition." + "xzy"[i], AnimationCurve.Linear(0f, 0f, 2f / (i + 1), 1f));
+    animation.AddClip(clip, actions[i]);
+}
+MotionBlend motion = character.AddComponent<MotionBlend>();
+motion.textAsset = new TextAsset("{\"list\":[{\"state\":1,\"action\":\"idle\",\"blendValue\":0.2},{\"state\":2,\"action\":\"run\",\"blendValue\":0.4},{\"state\":3,\"action\":\"attack\",\"blendValue\":0.1}]}");
+character.SetActive(true);
+
+string Playing()
+{
+    string playing = "";
+    foreach (string action in actions)
+    {
+        AnimationState s = animation[action];
+        if (animation.IsPlaying(action))
+            playing += string.Format(" {0} (weight {1:F2}, time {2:F2}, speed {3:F2})", action, s.weight, s.normalizedTime, s.speed);
+    }
+    return playing.Length == 0 ? " nothing" : playing;
+}
+
+// 1. Awake read the table.
+foreach (var pair in motion.motionBlends)
+    Console.WriteLine("MotionBlend state {0}: {1}, blend {2}", pair.Key, pair.Value.action, pair.Value.value);
+// 2. Play.
+Console.WriteLine("PlayNewAction(1, 0.25, 2): {0}", motion.PlayNewAction(1, 0.25f, 2f));
+Frames(2);
+Console.WriteLine("  0.1 s later, playing:" + Playing());
+Console.WriteLine("Play(2): {0}, playing:{1}", motion.Play(2), Playing());
+Console.WriteLine("PlayNewAction(9), an unknown state: {0}", motion.PlayNewAction(9));
+MotionBlend still = new GameObject("statue").AddComponent<MotionBlend>();
+Console.WriteLine("PlayNewAction(1) with no Animation: {0}", still.PlayNewAction(1));
+// 3. CrossFade.
+Console.WriteLine("CrossFade(1), the table's 0.2 s: {0}", motion.CrossFade(1));
+Frames(2);
+Console.WriteLine("  0.1 s later, playing:" + Playing());
+Frames(2);
+Console.WriteLine("  0.2 s later, playing:" + Playing());
+motion.CrossFade(2, 1f);
+Frames(5);
+Console.WriteLine("CrossFade(2, 1), 0.25 s later, playing:" + Playing());
+motion.CrossFadeNewAction(3, 0.5f, 0.5f);
+Frames(1);
+Console.WriteLine("CrossFadeNewAction(3, 0.5, 0.5), 0.05 s later, playing:" + Playing());
+motion.CrossFadeNewActionWithBlend(1, 0.5f, 0.1f, 1.5f);
+Frames(5);
+Console.WriteLine("CrossFadeNewActionWithBlend(1, 0.5, 0.1, 1.5), 0.25 s later, playing:" + Playing());
+// 4. Speed and time.
+motion.SetActionSpeed(1, 0.5f);
+motion.SetActionNormalizedTime(1, 0.2f);
+Console.WriteLine("SetActionSpeed(1, 0.5), SetActionNormalizedTime(1, 0.2), playing:" + Playing());
+motion.CrossFadeWithSpeed(1, 3f, false);
+Console.WriteLine("CrossFadeWithSpeed(1, 3, false), no transition to itself, playing:" + Playing());
+motion.CrossFadeWithSpeed(2, 2f);
+motion.CrossFadeWithNormalizedTime(3, 0.4f);
+Frames(2);
+Console.WriteLine("CrossFadeWithSpeed(2, 2), CrossFadeWithNormalizedTime(3, 0.4), 0.1 s later, playing:" + Playing());
+// 5. Queues, once and on a timer.
+motion.Play(1);
+motion.PlayQueued(2, QueueMode.CompleteOthers, false, 0f);
+Frames(20);
+Console.WriteLine("PlayQueued(2) behind idle, 1 s later, playing:" + Playing());
+motion.Stop();
+motion.CrossFadeQueued(3, QueueMode.PlayNow, true, 0.5f);
+Frames(9);
+Console.WriteLine("CrossFadeQueued(3, PlayNow, checkSame, every 0.5 s), 0.45 s later, playing:" + Playing());
+Frames(2);
+Console.WriteLine("  0.55 s later, playing:" + Playing());
+motion.StopMotionTimer(true);
+Frames(30);
+Console.WriteLine("StopMotionTimer(true), 1.5 s later, playing:" + Playing());
+motion.StopMotionTimer(false);
+Frames(10);
+Console.WriteLine("StopMotionTimer(false), 0.5 s later, playing:" + Playing());
+motion.Stop();
+Frames(20);
+Console.WriteLine("Stop(), 1 s later, playing:" + Playing());
+// 6. Sampling.
+motion.Play(3);
+motion.SampleAnimation(3, 0.5f);
+Console.WriteLine("SampleAnimation(3, 0.5): position {0}, playing:{1}", character.transform.localPosition, Playing());
+motion.SampleAnimation(3, 2f);
+Console.WriteLine("SampleAnimation(3, 2), clamped to 1: position {0}", character.transform.localPosition);
+motion.StopMotionTimer(false);
+UnityEngine.Object.Destroy(character);
+Frames(20);
+Console.WriteLine("Destroyed with its timer running, 1 s later, playing:" + Playing());
