@@ -2,6 +2,8 @@
 // then prints what the project's scripts leave behind.
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 const float Frame = 0.05f;
 
@@ -231,3 +233,42 @@ motion.StopMotionTimer(false);
 UnityEngine.Object.Destroy(character);
 Frames(20);
 Console.WriteLine("Destroyed with its timer running, 1 s later, playing:" + Playing());
+
+// Two Lua-bound views: a tower ScrollRect paged by ScrollPageTower, and ScrollViewsTools over two
+// child ScrollRects; a Lua script drives them through their bindings.
+RectTransform Rect(string name, Transform parent, params Type[] components)
+{
+    RectTransform rect = (RectTransform)new GameObject(name, components).transform;
+    rect.SetParent(parent);
+    return rect;
+}
+ScrollRect Scroll(string name, Transform parent)
+{
+    ScrollRect scroll = Rect(name, parent, typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
+    scroll.viewport = Rect("viewport", scroll.transform, typeof(RectTransform));
+    scroll.viewport.sizeDelta = new Vector2(640f, 320f);
+    scroll.content = Rect("content", scroll.viewport, typeof(RectTransform));
+    scroll.velocity = new Vector2(0f, 40f);
+    return scroll;
+}
+ScrollRect towerScroll = Scroll("tower", null);
+ScrollPageTower tower = towerScroll.gameObject.AddComponent<ScrollPageTower>();
+ScrollViewsTools tools = Rect("tools", null, typeof(RectTransform), typeof(ScrollViewsTools)).GetComponent<ScrollViewsTools>();
+ScrollRect[] lists = { Scroll("list0", tools.transform), Scroll("list1", tools.transform) };
+lists[1].scrollSensitivity = 10f;
+
+SLua.LuaState lua = new SLua.LuaState();
+lua["tower"] = tower;
+lua["tools"] = tools;
+PointerEventData pointer = new PointerEventData();
+pointer.scrollDelta = new Vector2(0f, 2f);
+lua["event"] = pointer;
+string script = args.Length > 0 ? args[0] : System.IO.Path.Combine(AppContext.BaseDirectory, "main.lua");
+Console.WriteLine("Running " + script);
+lua.doString(System.IO.File.ReadAllText(script));
+Frames(3);
+Console.WriteLine("Tower after 3 frames: page {0}, content at {1}", tower.GetCurrentPageIndex(), towerScroll.content.anchoredPosition);
+Frames(1);
+Console.WriteLine("Tower after 4 frames: page {0}, content at {1}, content size {2}", tower.GetCurrentPageIndex(), towerScroll.content.anchoredPosition, towerScroll.content.sizeDelta);
+foreach (ScrollRect list in lists)
+    Console.WriteLine("{0}: velocity {1}, content at {2}", list.gameObject.name, list.velocity, list.content.anchoredPosition);

@@ -6,4 +6,11 @@ namespace SLua
     public class CustomLuaClassAttribute : Attribute
     {
     }
+
+    public class MonoPInvokeCallbackAttribute : Attribute
+    {
+        public MonoPInvokeCallbackAttribute(Type type)
+        {
+        }
+    }
 }
