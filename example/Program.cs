@@ -272,3 +272,62 @@ Frames(1);
 Console.WriteLine("Tower after 4 frames: page {0}, content at {1}, content size {2}", tower.GetCurrentPageIndex(), towerScroll.content.anchoredPosition, towerScroll.content.sizeDelta);
 foreach (ScrollRect list in lists)
     Console.WriteLine("{0}: velocity {1}, content at {2}", list.gameObject.name, list.velocity, list.content.anchoredPosition);
+
+// The map scene: an object tagged "Map" holding the MapImageLoader, with Background/bg (the
+// background) and Background/image (the tile template); a camera whose CameraCtrl a GlobalObject holds.
+GameObject map = new GameObject("map", typeof(MapImageLoader));
+map.tag = "Map";
+Transform background = new GameObject("Background").transform;
+background.SetParent(map.transform);
+MapBgImage bg = new GameObject("bg", typeof(MeshRenderer), typeof(MapBgImage)).GetComponent<MapBgImage>();
+bg.transform.SetParent(background);
+new GameObject("image", typeof(MeshRenderer), typeof(MeshFilter), typeof(MapImage)).transform.SetParent(background);
+MapImageLoader loader = map.GetComponent<MapImageLoader>();
+CameraCtrl cameraCtrl = new GameObject("camera", typeof(CameraCtrl)).GetComponent<CameraCtrl>();
+cameraCtrl.mapImageLoader = loader;
+new GameObject("global", typeof(GlobalObject)).GetComponent<GlobalObject>().CameraCtrl = cameraCtrl;
+
+void ShowMap(string title)
+{
+    int tiles = 0;
+    Console.WriteLine(title);
+    foreach (MapImage tile in background.GetComponentsInChildren<MapImage>())
+    {
+        tiles++;
+        if (!tile.gameObject.activeSelf)
+            continue;
+        Material m = tile.GetComponent<Renderer>().material;
+        Console.WriteLine("  tile {0} at {1}: {2}, uv {3}, colour {4}", tile.gameObject.name, tile.transform.localPosition, m.mainTexture.name,
+            string.Join(" ", tile.GetComponent<MeshFilter>().mesh.uv), m.color);
+    }
+    Material bgMaterial = bg.GetComponent<Renderer>().material;
+    Console.WriteLine("  {0} tile objects; background {1}", tiles, bg.gameObject.activeSelf ? string.Format("shown at {0}: {1}, _Speed {2}, _Rotation {3}, colour {4}",
+        bg.transform.localPosition, bgMaterial.mainTexture.name, bgMaterial.GetFloat("_Speed"), bgMaterial.GetFloat("_Rotation"), bgMaterial.color) : "hidden");
+}
+
+Frames(1);
+loader.SetMapImage(1, 1300, 1300, 1, 2, 45, progress => Console.WriteLine("SetMapImage(1, 1300, 1300, bg 1) progress " + progress));
+Frames(1);
+loader.UpdateShowPosition(new Vector3(600f, 0f, 1000f));
+ShowMap("UpdateShowPosition at tile (1, 1), before the tiles' own textures come:");
+Frames(1);
+loader.SetMapColor(new Color(1f, 0.5f, 0.5f, 1f));
+ShowMap("One frame later, tinted by SetMapColor:");
+
+cameraCtrl.transform.localPosition = new Vector3(600f, 0f, 1000f);
+loader.SetMapImage(2, 2048, 10240, 1, 3, 90, progress => Console.WriteLine("SetMapImage(2, 2048, 10240, same bg 1) progress " + progress));
+cameraCtrl.UpdateMapShowPosition();
+Frames(2);
+ShowMap("Map 2 (no bundles for its tiles or small map) at tile (1, 1):");
+cameraCtrl.transform.localPosition = new Vector3(600f, 0f, 9000f);
+cameraCtrl.UpdateMapShowPosition();
+Frames(1);
+ShowMap("Map 2, camera moved to row 10, the rows left behind reused from the pool:");
+
+loader.SetMapImage(1, 1536, 1536, 0, 0, 0, progress => Console.WriteLine("SetMapImage(1, 1536, 1536, bg 0) progress " + progress));
+loader.UpdateShowPosition(new Vector3(0f, 0f, 0f));
+cameraCtrl.transform.localPosition = new Vector3(0f, 0f, 2000f);
+Frames(2);
+ShowMap("Map 1 updated at tile (0, 0) before its small map came; the camera, at row 2, updated once it came:");
+loader.DestroyMap();
+ShowMap("DestroyMap:");

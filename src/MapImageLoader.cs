@@ -417,6 +417,8 @@ public class MapImageLoader : MonoBehaviour
     private void ResetMapBgImage()
     {
         m_mapBgImage.UnActive();
+        // The background is hidden, so the next LoadBgImage must load it again even for the same id.
+        m_mapBgId = 0;
 
         if (m_mapBgLoader != null)
         {

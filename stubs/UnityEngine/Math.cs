@@ -1,6 +1,23 @@
-// Stand-in for UnityEngine's Color and vectors: plain value types with what the scripts use; it is not Unity.
+// Stand-in for UnityEngine's Color, vectors and Mathf: plain value types with what the scripts use; it is not Unity.
+using System;
+
 namespace UnityEngine
 {
+    public static class Mathf
+    {
+        public const float Deg2Rad = (float)(Math.PI / 180.0);
+
+        public static float Sin(float f)
+        {
+            return (float)Math.Sin(f);
+        }
+
+        public static int CeilToInt(float f)
+        {
+            return (int)Math.Ceiling(f);
+        }
+    }
+
     public struct Color
     {
         public float r, g, b, a;

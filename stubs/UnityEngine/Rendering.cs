@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering classes (Renderer, Material, textures, TextAsset): plain
+// Stand-in for UnityEngine's rendering classes (Renderer, MeshFilter, Mesh, Material, textures, TextAsset): plain
 // holders of what the scripts set, drawing nothing; it is not Unity.
 using System.Collections.Generic;
 
@@ -18,6 +18,32 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+        Mesh m_mesh;
+
+        /// <summary>A copy of sharedMesh made once for this filter and kept, as in Unity.</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_mesh == null)
+                {
+                    m_mesh = new Mesh();
+                    if (sharedMesh != null)
+                        m_mesh.uv = sharedMesh.uv;
+                }
+                return m_mesh;
+            }
+        }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector2[] uv;
     }
 
     public class Material : Object
