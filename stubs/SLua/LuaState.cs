@@ -1,6 +1,7 @@
 // Stand-in for SLua's LuaState, over the NuGet package KeraLua (real Lua 5.4): a state with the
 // standard libraries and every SLua.BindCustom bind list registered; it is not SLua.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using KeraLua;
 
@@ -8,10 +9,13 @@ namespace SLua
 {
     public class LuaState
     {
+        /// <summary>Every state stays open while the program runs: delegates made from its functions may still call into it.</summary>
+        static readonly List<Lua> s_open = new List<Lua>();
         readonly Lua m_lua = new Lua();
 
         public LuaState()
         {
+            s_open.Add(m_lua);
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type bind = assembly.GetType("SLua.BindCustom");
