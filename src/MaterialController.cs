@@ -32,6 +32,15 @@ public class MaterialController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The material copy made in Awake is not freed with the object, so it is destroyed here.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (m_material != null)
+            Destroy(m_material);
+    }
+
     #region Shader Texture
 
     public void SetTexture(string name, Texture tex)

@@ -23,6 +23,15 @@ public class ModelMaterial : MaterialBase
             m_material = render.material;
     }
 
+    /// <summary>
+    /// The material copy made in Awake is not freed with the object, so it is destroyed here.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (m_material != null)
+            Destroy(m_material);
+    }
+
     #region Alpha
 
     public override void DoAlpha(float alpha, float time)

@@ -109,9 +109,10 @@ public class MotionBlend : MonoBehaviour
         BlendInfo info = null;
         if (motionBlends.TryGetValue(state, out info))
         {
-            // An action name with no clip on the Animation gives a null state, and setting its
-            // fields throws.
+            // An action name with no clip on the Animation gives a null state: nothing to play.
             AnimationState animState = m_animation[info.action];
+            if (animState == null)
+                return false;
             animState.normalizedTime = normalizedTime;
             animState.speed = speed;
             m_animation.Play(info.action);
@@ -157,6 +158,8 @@ public class MotionBlend : MonoBehaviour
         if (motionBlends.TryGetValue(state, out info))
         {
             AnimationState animState = m_animation[info.action];
+            if (animState == null)
+                return false;
             animState.normalizedTime = normalizedTime;
             animState.speed = speed;
             float blendvalue = info.value;
@@ -206,6 +209,8 @@ public class MotionBlend : MonoBehaviour
         if (motionBlends.TryGetValue(state, out info))
         {
             AnimationState animState = m_animation[info.action];
+            if (animState == null)
+                return false;
             animState.normalizedTime = normalizedTime;
             animState.speed = speed;
             m_animation.CrossFade(info.action, blendValue);
@@ -279,6 +284,8 @@ public class MotionBlend : MonoBehaviour
         BlendInfo info = null;
         if (motionBlends.TryGetValue(state, out info))
         {
+            if (m_animation[info.action] == null)
+                return false;
             m_animation[info.action].speed = speed;
             return true;
         }
@@ -299,6 +306,8 @@ public class MotionBlend : MonoBehaviour
         BlendInfo info = null;
         if (motionBlends.TryGetValue(state, out info))
         {
+            if (m_animation[info.action] == null)
+                return false;
             m_animation[info.action].normalizedTime = normalizedTime;
             return true;
         }
@@ -385,6 +394,8 @@ public class MotionBlend : MonoBehaviour
         BlendInfo info = null;
         if (motionBlends.TryGetValue(state, out info))
         {
+            if (m_animation[info.action] == null)
+                return;
             // Time is clamped to 0..1 and the animation stopped, so the sampled pose holds and is
             // not overwritten by playback.
             if (normalizedTime > 1f) normalizedTime = 1f;
@@ -423,14 +434,14 @@ public class MotionBlend : MonoBehaviour
             };
             if (interval > 0.0f)
             {
-                // Repeats every interval seconds until StopMotionTimer or OnDestroy; an interval
-                // of zero or less runs once, right away.
+                // Repeats every interval seconds until the next queued loop, StopMotionTimer or
+                // OnDestroy; an interval of zero or less runs once, right away. The timers of the
+                // last loop are removed first, or each call would add one more beside them.
+                OnDestroy();
                 int key = LuaLooper.GetInstance().ScheduleAlways((float del) =>
                 {
                     doAction();
                 }, interval, 0f, false);
-                // Keys are only added and never removed, even by Stop, so every call with an
-                // interval adds another timer.
                 m_motionTimerKeys.Add(key);
             }
             else
@@ -466,6 +477,7 @@ public class MotionBlend : MonoBehaviour
             };
             if (interval > 0.0f)
             {
+                OnDestroy();
                 int key = LuaLooper.GetInstance().ScheduleAlways((float del) =>
                 {
                     doAction();

@@ -127,6 +127,16 @@ public class MotionTests
     }
 
     [Fact]
+    public void ANewTimerReplacesTheLastOne()
+    {
+        m_motion.PlayQueued(2, QueueMode.PlayNow, false, 0.5f);
+        Scene.Frames(5);
+        m_motion.PlayQueued(1, QueueMode.PlayNow, false, 0.5f);
+        Scene.Frames(15);
+        Assert.True(m_animation.IsPlaying("idle") && !m_animation.IsPlaying("run"));
+    }
+
+    [Fact]
     public void SampleStopsAndPosesAtTheClampedTime()
     {
         m_motion.Play(3);
