@@ -162,8 +162,7 @@ public class MotionBlend : MonoBehaviour
                 return false;
             animState.normalizedTime = normalizedTime;
             animState.speed = speed;
-            float blendvalue = info.value;
-            m_animation.CrossFade(info.action, blendvalue);
+            m_animation.CrossFade(info.action, info.value);
             return true;
         }
         return false;
@@ -532,12 +531,12 @@ public class MotionBlend : MonoBehaviour
     /// <summary>
     /// true pauses all timers and false restarts them; the keys are kept either way.
     /// </summary>
-    public void StopMotionTimer(bool check)
+    public void StopMotionTimer(bool stop)
     {
         LuaLooper looper = LuaLooper.GetInstance();
         for (int i = 0, count = m_motionTimerKeys.Count; i < count; i++)
         {
-            if (check)
+            if (stop)
                 looper.StopSchedule(m_motionTimerKeys[i]);
             else
                 looper.StartSchedule(m_motionTimerKeys[i]);
