@@ -90,7 +90,7 @@ public class MapImageLoader : MonoBehaviour
         Transform background = GameObject.FindWithTag("Map").transform.Find("Background");
 
         m_mapBgImage = background.Find("bg").GetComponent<MapBgImage>();
-        m_imageTemplate = background.transform.Find("image").gameObject;
+        m_imageTemplate = background.Find("image").gameObject;
 
         // The scene template itself becomes the first pooled tile, so the first LoadMapImage
         // reuses it before any clones are made.
@@ -243,10 +243,10 @@ public class MapImageLoader : MonoBehaviour
             // UVs are pixel offsets over the whole map size; the last row or column is clamped to
             // 1 because it may be shorter than 512. Example: a 1300-wide map, col 2 spans u
             // 1024/1300 ≈ 0.79 to 1.
-            Vector2[] uv = new Vector2[] { new Vector2((float)(col * 512) / m_mapWidth, (float)(row + 1 == m_mapRow ? 1 : ((row + 1) * 512f) / m_mapHeight)),
-                                            new Vector2((float)(col+1 == m_mapCol ? 1 : ((col + 1) * 512f) / m_mapWidth), (float)(row + 1 == m_mapRow ? 1 : ((row + 1) * 512f) / m_mapHeight)),
-                                            new Vector2((float)(col * 512) / m_mapWidth, (float)((row * 512f) / m_mapHeight)),
-                                            new Vector2((float)(col + 1 == m_mapCol ? 1 : ((col + 1) * 512f) / m_mapWidth), (float)((row * 512f) / m_mapHeight))};
+            Vector2[] uv = new Vector2[] { new Vector2((float)(col * 512) / m_mapWidth, row + 1 == m_mapRow ? 1 : ((row + 1) * 512f) / m_mapHeight),
+                                            new Vector2(col+1 == m_mapCol ? 1 : ((col + 1) * 512f) / m_mapWidth, row + 1 == m_mapRow ? 1 : ((row + 1) * 512f) / m_mapHeight),
+                                            new Vector2((float)(col * 512) / m_mapWidth, (row * 512f) / m_mapHeight),
+                                            new Vector2(col + 1 == m_mapCol ? 1 : ((col + 1) * 512f) / m_mapWidth, (row * 512f) / m_mapHeight)};
 
             info.image.SetImage(imagePos, m_mapSmallTexture, uv);
         }
@@ -294,7 +294,7 @@ public class MapImageLoader : MonoBehaviour
     /// Switches to another map: clears all tiles and the background, recalculates the grid, and
     /// restarts the small-map preview load.
     /// </summary>
-    public void SetMapImage(int mapId, int mwidth, int mheight, int id, int speed, int rot, ImageLoaderCallback callback)
+    public void SetMapImage(int mapId, int mwidth, int mheight, int bgId, int speed, int rot, ImageLoaderCallback callback)
     {
         ResetMapImageBoard();
         ResetMapBgImage();
@@ -334,7 +334,7 @@ public class MapImageLoader : MonoBehaviour
             }
         });
 
-        LoadBgImage(id, speed, rot);
+        LoadBgImage(bgId, speed, rot);
         // Progress is always reported as 1 right away, before any tile or texture has finished
         // loading.
         callback(1);
